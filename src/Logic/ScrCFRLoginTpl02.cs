@@ -182,16 +182,15 @@ namespace SmartView.CustomLogic
 				string[] screenTagParts = new string[] {screenTagExpr};
 				if(screenTagExpr.Contains('.'))
 					screenTagParts = screenTagExpr.Split('.');
-				var screenTagPartA = getScreenTag(screenTagParts[0].Replace('#'.ToString(), ""))._Name;
+				var screenTagPartA = getScreenTag(screenTagParts[0].Replace("#", ""))._Name;
 				var screenTag = screenTagPartA.Split('/').Last();
 				if(screenTagParts.Length > 1)
 					for(int i=1; i<screenTagParts.Length; i++)
 						screenTag += "." + screenTagParts[i];
 				
-				var result = ScreenTagItem.NormalizeRuntimeCall(screenTag); ; 
-				return result;
+				return ScreenTagItem.NormalizeRuntimeCall(screenTag);
 			}
-            catch { return (object)null; }
+            catch { return null; }
         }
 		
 		#endregion
