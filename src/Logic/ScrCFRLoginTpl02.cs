@@ -182,8 +182,8 @@ namespace SmartView.CustomLogic
 				string[] screenTagParts = new string[] {screenTagExpr};
 				if(screenTagExpr.Contains('.'))
 					screenTagParts = screenTagExpr.Split('.');
-				var screenTagPartA = getScreenTag(screenTagParts[0].Replace("#", ""))._Name;
-				var screenTag = screenTagPartA.Split('/').Last();
+				var tagFullName = getScreenTag(screenTagParts[0].Replace("#", ""))._Name;
+				var screenTag = tagFullName.Split('/').Last();
 				if(screenTagParts.Length > 1)
 					for(int i=1; i<screenTagParts.Length; i++)
 						screenTag += "." + screenTagParts[i];
